@@ -7,12 +7,12 @@ using Xunit;
 
 public class MainWindowTests
 {
-    internal static T Find<T>(Control parent) where T : Control
+    static T Find<T>(Control parent) where T : Control
     {
         return parent.Controls.OfType<T>().Concat(parent.Controls.Cast<Control>().Select(Find<T>)).FirstOrDefault(found => found != null);
     }
 
-    internal static void Raise(Control control, string handler, object args)
+    static void Raise(Control control, string handler, object args)
     {
         control.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic, null,
             new[] { args.GetType() }, null).Invoke(control, new[] { args });
