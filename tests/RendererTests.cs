@@ -147,9 +147,10 @@ public class RendererTests
             GalaxyListView1 list = new GalaxyListView1 { Name = "GalaxyListView1", Bounds = new Rectangle(0, 0, 60, 40) };
             form.Controls.Add(list);
             form.Show();
-            Assert.True(Same(Color.FromArgb(0xB8, 0x80, 0x33), PrintBottom(list).GetPixel(10, list.ClientSize.Height - 1)));
+            using (Bitmap image = PrintBottom(list))
+                Assert.True(Same(Color.FromArgb(0xB8, 0x80, 0x33), image.GetPixel(10, image.Height - 1)));
             list.Name = "Other";
-            Assert.Equal(0, PrintBottom(list).GetPixel(10, list.ClientSize.Height - 1).A);
+            using (Bitmap image = PrintBottom(list)) Assert.Equal(0, image.GetPixel(10, image.Height - 1).A);
         }
     }
 
