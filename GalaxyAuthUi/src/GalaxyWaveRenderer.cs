@@ -197,10 +197,10 @@ public static class GalaxyWaveRenderer
                 {
                     cache.Clone.Select(position, 1);
                     System.Drawing.Color color = cache.Clone.SelectionColor;
-                    Font base_ = cache.Clone.SelectionFont;
+                    Font runFont = cache.Clone.SelectionFont;
                     try
                     {
-                        Font reference = base_ ?? box.Font;
+                        Font reference = runFont ?? box.Font;
                         // Binary search for the longest prefix from position whose color and font
                         // match the first character. low always holds a length known to match, and
                         // middle rounds up so the loop ends. Example with 5 matching characters of
@@ -224,7 +224,7 @@ public static class GalaxyWaveRenderer
                         DrawRun(graphics, box, text, position, low, lineEnd, reference, color);
                         position += low;
                     }
-                    finally { if (base_ != null) base_.Dispose(); }
+                    finally { if (runFont != null) runFont.Dispose(); }
                 }
             }
             }
@@ -258,7 +258,7 @@ public static class GalaxyWaveRenderer
     {
         Point point = box.GetPositionFromCharIndex(start);
         Point last = box.GetPositionFromCharIndex(start + length - 1);
-        string cell = text.Substring(start, length);
+        string runText = text.Substring(start, length);
         // The last advance stays 0 because no character follows it. A one-character run uses all
         // zeros.
         int[] advances = new int[length];
@@ -277,7 +277,7 @@ public static class GalaxyWaveRenderer
                 // cumulative[length - 2] is where the last character starts. A run that wraps onto
                 // another visual line, or has zero width, throws, which ends the whole Render pass
                 // through its catch.
-                if (!GetTextExtentExPointW(dc, cell, length, int.MaxValue, IntPtr.Zero, cumulative, out measured)
+                if (!GetTextExtentExPointW(dc, runText, length, int.MaxValue, IntPtr.Zero, cumulative, out measured)
                     || cumulative[length - 2] <= 0 || last.Y != point.Y)
                     throw new InvalidOperationException("Unable to measure log text");
                 // Scale GDI's measured offset of the last character to the control's own offset.
@@ -295,7 +295,7 @@ public static class GalaxyWaveRenderer
             }
             SetBkMode(dc, 1 /* TRANSPARENT */);
             SetTextColor(dc, (uint)System.Drawing.ColorTranslator.ToWin32(color));
-            if (!ExtTextOutW(dc, point.X, point.Y, 0, IntPtr.Zero, cell, (uint)length, advances))
+            if (!ExtTextOutW(dc, point.X, point.Y, 0, IntPtr.Zero, runText, (uint)length, advances))
                 throw new InvalidOperationException("Unable to render log text");
         }
         finally
@@ -338,9 +338,9 @@ public static class GalaxyWaveRenderer
             list.ClientSize.Width < 1 || list.ClientSize.Height < 1) return;
         // 15 is WM_PAINT and 792 is WM_PRINTCLIENT, whose WParam carries the target DC. WM_PAINT
         // draws straight onto the window.
-        const int paint = 15, drawLines = 792;
-        if (message.Msg != paint && message.Msg != drawLines) return;
-        using (Graphics graphics = (message.Msg == drawLines && message.WParam != IntPtr.Zero)
+        const int paint = 15, printClient = 792;
+        if (message.Msg != paint && message.Msg != printClient) return;
+        using (Graphics graphics = (message.Msg == printClient && message.WParam != IntPtr.Zero)
             ? Graphics.FromHdc(message.WParam) : Graphics.FromHwnd(list.Handle))
         using (Pen pen = new Pen(System.Drawing.Color.FromArgb(0xB8, 0x80, 0x33)))
             graphics.DrawLine(pen, 0, list.ClientSize.Height - 1,
@@ -414,9 +414,9 @@ public static class GalaxyWaveRenderer
                 using (System.Drawing.SolidBrush fill = new System.Drawing.SolidBrush(selected
                     ? System.Drawing.Color.FromArgb(0x14, 0x14, 0x14) : System.Drawing.Color.FromArgb(0x14, 0x0C, 0x0F)))
                     g.FillPath(fill, path);
-                using (System.Drawing.Pen wave = new System.Drawing.Pen(selected
+                using (System.Drawing.Pen outline = new System.Drawing.Pen(selected
                     ? System.Drawing.Color.FromArgb(0xFF, 0xCE, 0x74) : System.Drawing.Color.FromArgb(0xA6, 0x6F, 0x39)))
-                    g.DrawPath(wave, path);
+                    g.DrawPath(outline, path);
             }
             // For box 1,1,13,13 the check runs through 4,7 then 6,10 then 11,5.
             if (selected) using (System.Drawing.Pen check = new System.Drawing.Pen(

@@ -11,8 +11,8 @@ public static class QcomScrollbarFix {
     public static void Update(Control control, ref Message message) {
         // Only paint, position-changed, horizontal-scroll and vertical-scroll messages trigger
         // hiding.
-        bool f = !hiding && control.IsHandleCreated && (message.Msg == 15 || message.Msg == 71 || message.Msg == 276 || message.Msg == 277);
-        if (!f) return;
+        bool shouldHide = !hiding && control.IsHandleCreated && (message.Msg == 15 || message.Msg == 71 || message.Msg == 276 || message.Msg == 277);
+        if (!shouldHide) return;
         try {
             hiding = true;
             // Bar 3 targets both scrollbars; this call can send messages that re-enter Update.
