@@ -8,10 +8,9 @@ namespace GalaxyCreditSkin.utils
 
 
         /// <summary>
-        /// Until set, Cost and Credit read as 0 and SpecialPrice as false; the explicit default
-        /// gives the same zero.
+        /// Until set, Cost and Credit read as 0 and SpecialPrice as false.
         /// </summary>
-        private decimal _Cost = default;
+        private decimal _Cost;
         private decimal _Credit;
         private bool _SpecialPrice;
 
