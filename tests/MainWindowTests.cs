@@ -25,7 +25,7 @@ public class MainWindowTests
         {
             form.Show();
             TextBox editor = Find<TextBox>(form);
-            GalaxyListView1 list = Find<GalaxyListView1>(form);
+            PartitionListView list = Find<PartitionListView>(form);
             GalaxyLog log = Find<GalaxyLog>(form);
             foreach (string name in new[] { "BOOT", "RECOVERY" })
             {

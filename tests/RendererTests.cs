@@ -144,7 +144,7 @@ public class RendererTests
     {
         using (Form form = new Form())
         {
-            GalaxyListView1 list = new GalaxyListView1 { Name = "GalaxyListView1", Bounds = new Rectangle(0, 0, 60, 40) };
+            PartitionListView list = new PartitionListView { Name = "GalaxyListView1", Bounds = new Rectangle(0, 0, 60, 40) };
             form.Controls.Add(list);
             form.Show();
             using (Bitmap image = PrintBottom(list))

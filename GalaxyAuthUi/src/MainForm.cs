@@ -14,7 +14,7 @@ namespace GalaxyAuthUi
         readonly GalaxyLog log = new GalaxyLog();
         readonly Panel editorFrame = new Panel();
         readonly TextBox editor = new TextBox();
-        readonly GalaxyListView1 partitions = new GalaxyListView1();
+        readonly PartitionListView partitions = new PartitionListView();
 
         public MainForm()
         {
@@ -92,9 +92,9 @@ namespace GalaxyAuthUi
     }
 
     // The partition list: its name is the one DrawPartitionBottom draws the divider for.
-    public class GalaxyListView1 : ListView
+    public class PartitionListView : ListView
     {
-        public GalaxyListView1()
+        public PartitionListView()
         {
             OwnerDraw = true;
             DrawColumnHeader += DrawHeader;
