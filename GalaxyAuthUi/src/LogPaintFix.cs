@@ -16,7 +16,7 @@ public static class LogPaintFix
         // WM_PAINT = 0x000F
         if (message.Msg != 0x000F || !control.IsHandleCreated) return;
 
-        // Vurucu tek adım: dirty region'ı tamamen geçersiz kıl
+        // Invalidate the whole client area, not only the dirty region.
         InvalidateRect(control.Handle, System.IntPtr.Zero, false);
     }
 }
